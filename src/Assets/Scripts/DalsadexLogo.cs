@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class DalsadexLogo:MonoBehaviour
+{
+    void Start()
+    {
+        // Resizing window to make a full screen.
+        Vector2 size = GetComponent<SpriteRenderer>().bounds.size;
+        float newScaler = Camera.main.orthographicSize * 2f / size.y;
+
+        transform.localScale = new Vector3(newScaler, newScaler, 1f);
+
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+
+        SceneManager.LoadScene("Home");
+    }
+}

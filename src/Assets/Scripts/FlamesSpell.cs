@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class FlamesSpell : Spell
+{
+    public override Spell Initialize(SpellModel spellModel, BattleCamera battleCamera)
+    {
+        base.Initialize(spellModel, battleCamera);
+        transform.localScale = new Vector3(battleCamera.viewSize.x / 2f / size.x, battleCamera.battleArenaHeightAbsolute / size.y);
+        boxCollider2D.size = new Vector2(size.x, size.y);
+        boxCollider2D.offset = new Vector2(0f, boxCollider2D.size.y / 2f);
+
+        return this;
+    }
+
+    public override void InvokeSpell(Vector3 kingFrontPosition)
+    {
+        transform.position = new Vector3(kingFrontPosition.x + (transform.localScale.x * size.x / 2f), kingFrontPosition.y, kingFrontPosition.z);
+        base.InvokeSpell(kingFrontPosition);
+    }
+
+    protected override void OnTriggerStay2DMethod(Soldier demon)
+    {
+        if (alive && IsValidDemon(demon))
+            demon.Kill(damage * Time.deltaTime);
+    }
+}
