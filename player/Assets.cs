@@ -9,8 +9,8 @@ public static partial class Player
     private const int DefaultLayer = 0, UILayer = 5, SoldiersLayer = 8, DemonsLayer = 9, SoldierRangeLayer = 10, DemonRangeLayer = 11, SpellsLayer = 14, GoldLayer = 15;
     private static readonly string[] layerNames = { "Soldiers", "Demons", "Soldier Range", "Demon Range", "Soldier Projectile", "Demon Projectile", "Spells", "Gold" };
     private static readonly string[] soldierNames = { "Ninja", "Naga", "Assassin", "Knight", "Genie", "Battle Tiger", "Master", "Samurai", "Vanara", "Roc", "Witch", "Werewolf", "Vizier", "Sumo", "Prince", "War Elephant", "Musketeer", "Dragon", "Lord", "Sultan", "Shogun", "Yakshini", "Samrat", "Bloodsucker", "Troll", "Death Knight", "Shaman", "Dark Dragon", "Demon Lord" };
-    private static readonly int[] rangedSoldiers = { 102, 105, 111, 113, 117, 121, 127 };
-    private static readonly int[] flyingSoldiers = { 110, 118, 124, 128 };
+    private static readonly int[] rangedSoldiers = { 102, 107, 111, 113, 117, 121, 127 };
+    private static readonly int[] flyingSoldiers = { 105, 110, 118, 124, 128 };
     private static readonly string[] framePrefixes = { "si", "di", "sc", "dc", "sag", "dag", "sas", "das", "sp", "dp", "shp", "dhp" };
 
     private static UIAtlas atlas;
