@@ -16,9 +16,9 @@ internal static class Game
     }
 
     /// <summary>Save data of a player past the tutorial and the first story, with the given battles won and gold.</summary>
-    public static string Veteran(int won = 0, int gold = 0, string levels = "0,0,0,0,0", int soldier = 101)
+    public static string Veteran(int won = 0, int gold = 0, string levels = "0,0,0,0,0", int soldier = 101, int kills = 0)
     {
-        return Prefs(levels + "," + gold + "," + soldier + "," + won + ",1,1,1,1,1,0,0," + (won + 1));
+        return Prefs(levels + "," + gold + "," + soldier + "," + won + ",1,1,1,1,1,0,0," + (won + 1), kills);
     }
 
     public static string Play(string prefs, string commands, string serverVersion = "7")
@@ -27,6 +27,12 @@ internal static class Game
         StringWriter output = new StringWriter();
         Player.Run(args, new StringReader(commands), output);
         return output.ToString();
+    }
+
+    /// <summary>Runs the player's frames on, after a play, as its wait command does.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++) Engine.Frame();
     }
 
     public static T Find<T>(string path) where T : Component

@@ -14,6 +14,7 @@ public class StartAndMapTests
         Assert.StartsWith("scene Logo\nscene Home\n", output.Replace("\r", string.Empty));
         Assert.Equal(10f / 7.2f, Game.Find<Transform>("Splash").localScale.y, 3);
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        Assert.True(GameObject.Find("Background Music").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ namespace UnityEngine
             scenes.Clear();
             Resources.assets.Clear();
             Array.Clear(LayerMask.names, 0, LayerMask.names.Length);
-            Physics2D.Reset();
+            Physics2D.Reset(true);
             Time.time = 0;
             Time.timeScale = 1;
             frame = 0;
@@ -78,6 +78,7 @@ namespace UnityEngine
 
         public static void LoadScene(string name)
         {
+            Physics2D.Reset(false);
             foreach (GameObject go in objects.Where(o => o.transform.parent is null && !o.keep).ToList()) Discard(go);
             activeScene = name;
             Report("scene " + name);
@@ -106,7 +107,8 @@ namespace UnityEngine
                     if (c.done) b.coroutines.Remove(c);
                 }
             foreach (Animator a in Live<Animator>()) a.Advance();
-            foreach (SpriteRenderer r in Live<SpriteRenderer>()) r.CheckVisibility();
+            Camera camera = Camera.main;
+            foreach (SpriteRenderer r in Live<SpriteRenderer>()) r.CheckVisibility(camera);
             foreach (Object o in destroyQueue.ToList())
                 if (o is GameObject || o is Component) Discard(GameObjectOf(o));
             destroyQueue.Clear();
@@ -155,18 +157,23 @@ namespace UnityEngine
             }
         }
 
-        private static void Discard(GameObject go)
+        /// <summary>Destroys the object and its children: their trigger contacts end first, while all is intact.</summary>
+        private static void Discard(GameObject root)
         {
-            if (go.destroyed) return;
-            foreach (Transform child in go.transform.children.ToList()) Discard(child.gameObject);
-            foreach (Component c in go.components)
+            if (root.destroyed) return;
+            Transform[] tree = root.transform.GetComponentsInChildren<Transform>(true);
+            Physics2D.EndContacts(tree.Select(t => t.gameObject));
+            foreach (GameObject go in tree.Select(t => t.gameObject))
             {
-                c.destroyed = true;
-                if (c is MonoBehaviour b) b.StopAllCoroutines();
+                foreach (Component c in go.components)
+                {
+                    c.destroyed = true;
+                    if (c is MonoBehaviour b) b.StopAllCoroutines();
+                }
+                go.destroyed = true;
+                objects.Remove(go);
             }
-            go.destroyed = true;
-            go.transform.parent = null;
-            objects.Remove(go);
+            if (!(root.transform.parent is null) && !root.transform.parent.destroyed) root.transform.parent = null;
         }
 
         /// <summary>Sends a message like Unity: a method of that name on the class or a base class, private ones too.</summary>

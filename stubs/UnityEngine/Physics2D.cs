@@ -43,10 +43,21 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
         }
 
-        internal static void Reset()
+        internal static void Reset(bool layers)
         {
-            System.Array.Clear(ignored, 0, ignored.Length);
+            if (layers) System.Array.Clear(ignored, 0, ignored.Length);
             contacts.Clear();
+        }
+
+        /// <summary>The contacts of colliders on these objects end, with OnTriggerExit2D on both sides.</summary>
+        internal static void EndContacts(IEnumerable<GameObject> objects)
+        {
+            HashSet<GameObject> leaving = new HashSet<GameObject>(objects);
+            foreach (var pair in contacts.Where(p => leaving.Contains(p.Value.Item1.gameObject) || leaving.Contains(p.Value.Item2.gameObject)).ToList())
+            {
+                contacts.Remove(pair.Key);
+                Send(pair.Value, "OnTriggerExit2D");
+            }
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)

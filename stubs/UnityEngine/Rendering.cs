@@ -36,9 +36,8 @@ namespace UnityEngine
             }
         }
 
-        internal void CheckVisibility()
+        internal void CheckVisibility(Camera camera)
         {
-            Camera camera = Camera.main;
             bool inView = enabled && camera != null && camera.Sees(bounds);
             if (visible && !inView) gameObject.SendMessage("OnBecameInvisible");
             visible = inView;
