@@ -20,8 +20,7 @@ public class UIRect : MonoBehaviour
     public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
 
     public void ResetAnchors() { }
-    public void UpdateAnchors() { }
-    public void ResetAndUpdateAnchors() { ResetAnchors(); UpdateAnchors(); }
+    public void ResetAndUpdateAnchors() { }
 }
 
 public class UIWidget : UIRect
@@ -114,14 +113,8 @@ public class EventDelegate
 
 public static class NGUITools
 {
-    /// <summary>Plays the clip on the audio source of the scene's listener, as NGUI does.</summary>
-    public static void PlaySound(AudioClip clip)
-    {
-        AudioListener listener = Engine.Live<AudioListener>().FirstOrDefault(l => l.enabled);
-        if (clip == null || listener == null) return;
-        AudioSource source = listener.GetComponent<AudioSource>() ?? listener.gameObject.AddComponent<AudioSource>();
-        source.PlayOneShot(clip);
-    }
+    /// <summary>A one-shot sound: there is no sound here.</summary>
+    public static void PlaySound(AudioClip clip) { }
 }
 
 /// <summary>The languages are the header row, after KEY, of the game's Resources/Localization.csv.</summary>

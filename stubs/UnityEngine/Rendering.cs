@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour { }
 
-    /// <summary>Keeps its settings and what it was last told to play.</summary>
+    /// <summary>Keeps its settings and whether it plays; a one-shot sound leaves no trace.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -92,10 +92,9 @@ namespace UnityEngine
         public int priority = 128;
         public AudioRolloffMode rolloffMode;
         [System.NonSerialized] public bool isPlaying;
-        [System.NonSerialized] internal AudioClip lastPlayed;
 
-        public void Play() { isPlaying = true; lastPlayed = clip; }
-        public void PlayOneShot(AudioClip oneShot) { lastPlayed = oneShot; }
+        public void Play() { isPlaying = true; }
+        public void PlayOneShot(AudioClip oneShot) { }
         public void Pause() { isPlaying = false; }
     }
 
