@@ -172,6 +172,22 @@ public class BattleEndTests
     }
 
     [Fact]
+    public void WinningABattleWonBeforeUnlocksNothingMore()
+    {
+        Game.Play(Game.Veteran(won: 2, soldier: 102), Game.ToMap);
+        Warof2Kings.currentBattleId = 2;
+
+        Assert.False(Warof2Kings.EndBattleIsFirstTime());
+        Assert.Equal(3, Warof2Kings.playerModel.HighestUnlockedLocationId);
+        Assert.Equal(102, Warof2Kings.playerModel.maximumUnlockedSoldierId);
+
+        Warof2Kings.currentBattleId = 3;
+        Assert.True(Warof2Kings.EndBattleIsFirstTime());
+        Assert.Equal(4, Warof2Kings.playerModel.HighestUnlockedLocationId);
+        Assert.Equal(3, Warof2Kings.playerModel.maximumWonBattleId);
+    }
+
+    [Fact]
     public void OnTheLastLocationTheDemonKingComesAndHisDeathWins()
     {
         Game.Play(Game.Prefs("0,0,0,0,0,0,129,49,1,50,1,1,1,1,1,50"), Game.ToMap + "click Map Scroll View/Map/50\nwait 1\n");

@@ -42,6 +42,19 @@ public class StartAndMapTests
     }
 
     [Fact]
+    public void AfterAnUpdateWarningTheNextStartStillLoadsTheMap()
+    {
+        string prefs = Game.Prefs();
+        File.WriteAllText(prefs, "serverversion\t8\n");
+
+        string output = Game.Play(prefs, "wait 1\nshow Home/Update Warning\nwait 20\n", "8");
+
+        Assert.Contains("Home/Update Warning/Close enabled", output);
+        Assert.Contains("scene Map", output);
+        Assert.Contains("serverversion\t-1", File.ReadAllText(prefs));
+    }
+
+    [Fact]
     public void TheMapShowsUnlockedLocationsSavedGoldAndPointsAtTheNextLocation()
     {
         string output = Game.Play(Game.Veteran(won: 2, gold: 120), Game.ToMap + "show Map Scroll View\nshow Map GUI/Gold Button\n");
@@ -67,6 +80,16 @@ public class StartAndMapTests
 
         Assert.Contains("not found Map GUI/Story", Game.Play(prefs, Game.ToMap + "show Map GUI/Story\n"));
         Assert.Contains("Map GUI/Story/Story 2", Game.Play(Game.Prefs("0,0,0,0,0,0,101,1,1,1,1,0,0,0,0,1"), Game.ToMap + "show Map GUI/Story\n"));
+    }
+
+    [Fact]
+    public void TheFirstStoryDueIsShown()
+    {
+        string output = Game.Play(Game.Veteran(won: 49), Game.ToMap + "show Map GUI/Story\n");
+
+        Assert.Contains("Map GUI/Story/Story 48", output);
+        Assert.DoesNotContain("Story 50", output);
+        Assert.Equal(48, Warof2Kings.playerModel.activeStoryState);
     }
 
     [Fact]
