@@ -109,9 +109,12 @@ namespace UnityEngine
             foreach (Animator a in Live<Animator>()) a.Advance();
             Camera camera = Camera.main;
             foreach (SpriteRenderer r in Live<SpriteRenderer>()) r.CheckVisibility(camera);
-            foreach (Object o in destroyQueue.ToList())
-                if (o is GameObject || o is Component) Discard(GameObjectOf(o));
-            destroyQueue.Clear();
+            while (destroyQueue.Count > 0)
+            {
+                Object o = destroyQueue[0];
+                destroyQueue.RemoveAt(0);
+                Discard(GameObjectOf(o)); // the game destroys whole objects only
+            }
             Input.Clear();
             if (pendingScene != null)
             {
