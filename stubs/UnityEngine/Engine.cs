@@ -93,14 +93,15 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             SendMouseMessages();
             Physics2D.Step();
-            List<MonoBehaviour> live = Live<MonoBehaviour>().Where(b => b.enabled).ToList();
+            List<MonoBehaviour> behaviours = Live<MonoBehaviour>().ToList(), live = behaviours.Where(b => b.enabled).ToList();
             foreach (MonoBehaviour b in live.Where(b => !b.started && Alive(b)))
             {
                 b.started = true;
                 Invoke(b, "Start", null);
             }
             foreach (MonoBehaviour b in live.Where(Alive)) Invoke(b, "Update", null);
-            foreach (MonoBehaviour b in Live<MonoBehaviour>())
+            // a behaviour that came during Update has run its coroutines to their first yield already
+            foreach (MonoBehaviour b in behaviours)
                 foreach (Coroutine c in b.coroutines.ToList())
                 {
                     if (c.steppedFrame != frame && Alive(b)) c.Step();

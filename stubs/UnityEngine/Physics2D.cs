@@ -25,12 +25,6 @@ namespace UnityEngine
             Vector2 c = Center, h = Half;
             return Mathf.Abs(p.x - c.x) <= h.x && Mathf.Abs(p.y - c.y) <= h.y;
         }
-
-        internal bool Overlaps(BoxCollider2D other)
-        {
-            Vector2 d = Center - other.Center, h = Half + other.Half;
-            return Mathf.Abs(d.x) < h.x && Mathf.Abs(d.y) < h.y;
-        }
     }
 
     public static class Physics2D
@@ -80,12 +74,14 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 
             List<BoxCollider2D> colliders = Colliders();
+            Vector2[] centers = colliders.Select(c => c.Center).ToArray(), halves = colliders.Select(c => c.Half).ToArray();
             var now = new Dictionary<(int, int), (BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     BoxCollider2D a = colliders[i], b = colliders[j];
-                    if (!ignored[a.gameObject.layer, b.gameObject.layer] && a.Overlaps(b))
+                    Vector2 d = centers[i] - centers[j], h = halves[i] + halves[j];
+                    if (!ignored[a.gameObject.layer, b.gameObject.layer] && Mathf.Abs(d.x) < h.x && Mathf.Abs(d.y) < h.y)
                         now[a.id < b.id ? (a.id, b.id) : (b.id, a.id)] = (a, b);
                 }
             var before = contacts;
