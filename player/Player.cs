@@ -63,6 +63,7 @@ public static partial class Player
                 UIButton button = Found(rest, output)?.GetComponent<UIButton>();
                 if (button != null && button.isEnabled) EventDelegate.Execute(button.onClick);
                 else if (button != null) output.WriteLine("disabled " + rest);
+                Engine.Frame();
                 break;
             case "touch":
                 string[] xy = rest.Split(' ');

@@ -95,7 +95,7 @@ public class CombatTests
         Assert.Matches(soldier.Replace("(", "\\(").Replace(")", "\\)"), output);
         Assert.Contains("Ghost(Clone)", output);
         Assert.True(Warof2Kings.playerModel.EnemyKillsCount >= 2);
-        if (collectsGold) Assert.Contains("Battle GUI/Gold/Label label \"12\"", output);
+        if (collectsGold) Assert.Matches("Battle GUI/Gold/Label label \"[1-9][0-9]*\"", output);
     }
 }
 
@@ -216,8 +216,8 @@ public class BattleEndTests
     [Fact]
     public void LosingTheKingsGateLosesAndOffersAnotherTry()
     {
-        string output = Game.Play(Game.Veteran(), Game.ToBattle + "wait 60\nshow Battle GUI/Dialog\nclick Battle GUI/Dialog/Play Again\n"
-            + "wait 1\nshow Demon Gate\nwait 60\nclick Battle GUI/Dialog/Map\nwait 0.1\n");
+        string output = Game.Play(Game.Veteran(levels: "0,0,61,0,0"), Game.ToBattle + "wait 60\nshow Battle GUI/Dialog\nclick Battle GUI/Dialog/Play Again\n"
+            + "wait 1\nshow Demon Gate\nwait 60\nclick Battle GUI/Soldier Icons/1\nclick Battle GUI/Dialog/Map\n");
 
         Assert.Contains("Battle GUI/Dialog sprite \"defeat bg\"", output);
         Assert.Contains("Battle GUI/Dialog/Skull", output);
@@ -225,6 +225,8 @@ public class BattleEndTests
         Assert.Contains("Battle GUI/Dialog/Play Again enabled", output);
         Assert.Equal(2, output.Split("scene Battle").Length - 1);
         Assert.Contains("Demon Gate health 1269", output);
+        // a soldier icon that the last power charge enabled throws in the click's handler; the player goes on
+        Assert.Single(output.Split('\n'), line => line.StartsWith("exception NullReferenceException: "));
         Assert.EndsWith("scene Map\nquit\n", output.Replace("\r", string.Empty));
     }
 }

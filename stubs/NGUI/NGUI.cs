@@ -1,5 +1,6 @@
 // Stand-in for NGUI (Tasharen's UI kit for Unity): widgets with their anchors, sprites from an atlas, labels, buttons
-// that run onClick when enabled, the popup list and the localization languages. No layout and no drawing.
+// that run onClick when enabled (an exception a handler throws is reported, as Unity logs it), the popup list and the
+// localization languages. No layout and no drawing.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -107,7 +108,11 @@ public class EventDelegate
 
     public static void Execute(List<EventDelegate> list)
     {
-        foreach (EventDelegate d in list.ToList()) d.callback();
+        try
+        {
+            foreach (EventDelegate d in list.ToList()) d.callback();
+        }
+        catch (System.Exception e) { Engine.Fault(e); }
     }
 }
 
