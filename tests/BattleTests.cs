@@ -132,7 +132,7 @@ public class SpellTests
         string[] spells = { "Fireball", "Freeze", "Flames", "Lion Trample", "Poison Cloud", "Death Trample" };
         string output = Game.Play(Game.Veteran(levels: "20,0,0,0,0"), Game.ToBattle + "wait 28\ntouch 1200 400\nwait 3\nrelease\nwait 115\n"
             + "show Battle GUI/Spell Icons\nwait 10\nshow\n" + string.Concat(spells.Select(s => "click Battle GUI/Spell Icons/" + s + "\n"))
-            + "wait 0.2\nshow\nshow Battle GUI/Spell Icons\nwait 1\nshow\n");
+            + "wait 0.2\nshow\nshow Battle GUI/Spell Icons\nwait 1\nshow\nwait 8\nshow Lion Trample(Clone)\nshow Death Trample(Clone)\n");
         string[] shows = output.Split("log\n".Replace("\n", System.Environment.NewLine));
 
         Assert.Contains("Battle GUI/Spell Icons/Poison Cloud sprite \"Poison Cloud Spell Icon Normal\" enabled", shows[0]);
@@ -144,6 +144,9 @@ public class SpellTests
         }
         Assert.Matches(@"Demon [0-9]+ health [0-9]{1,2}(\.[0-9]+)?\r?\n", shows[2]);
         Assert.True(FrontDemon(shows[3]) > FrontDemon(shows[1]) + 3);
+        // the tramples die once they have run past the Demon Gate
+        Assert.Contains("not found Lion Trample(Clone)", output);
+        Assert.Contains("not found Death Trample(Clone)", output);
     }
 }
 

@@ -16,7 +16,7 @@ public class PassThroughSpell : Spell {
 	}
 	
 	protected override void OnTriggerExit2DMethod(Soldier demon) {
-		if(IsValidDemon(demon) && demon.isGate) {
+		if(demon != null && demon.isGate) {
 			DieNow();
 		}
 	}
