@@ -95,7 +95,7 @@ public class CombatTests
         Assert.Matches(soldier.Replace("(", "\\(").Replace(")", "\\)"), output);
         Assert.Contains("Ghost(Clone)", output);
         Assert.True(Warof2Kings.playerModel.EnemyKillsCount >= 2);
-        if (collectsGold) Assert.Matches("Battle GUI/Gold/Label label \"[1-9][0-9]*\"", output);
+        if (collectsGold) Assert.Contains("Battle GUI/Gold/Label label \"10\"", output);
     }
 }
 
