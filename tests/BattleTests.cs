@@ -33,7 +33,7 @@ public class BattleTests
     {
         string output = Game.Play(Game.Prefs(), Game.ToMap + "click Map GUI/Story/Close\nclick Map Scroll View/Map/1\nwait 2\n"
             + "show Battle GUI/Guide\nwait 2\nshow Battle GUI/Power\nclick Battle GUI/Guide/Next\nshow Battle GUI/Guide/Part 2\n"
-            + "click Battle GUI/Guide/Previous\nshow Battle GUI/Guide/Part 1\nclick Battle GUI/Guide/Close\nwait 2\nshow Battle GUI/Power\n"
+            + "click Battle GUI/Guide/Previous\nshow Battle GUI/Guide/Part 1\nclick Battle GUI/Guide/Close\nshow Battle GUI/Spell Icons/Fireball\nwait 2\nshow Battle GUI/Power\n"
             + "click Battle GUI/Help\nwait 1\nshow Battle GUI/Guide\n");
 
         string[] guide = output.Split("Battle GUI/Guide\n".Replace("\n", System.Environment.NewLine));
@@ -43,6 +43,8 @@ public class BattleTests
         Assert.Contains("Battle GUI/Power/Label label \"0\"", guide[1]);
         Assert.Contains("Battle GUI/Guide/Part 2\n", guide[1].Replace("\r", string.Empty));
         Assert.Contains("Battle GUI/Power/Label label \"3\"", guide[1]);
+        // closing the guide enables no spell that is still charging
+        Assert.Contains("Battle GUI/Spell Icons/Fireball sprite \"Fireball Spell Icon Normal\" disabled", guide[1]);
         Assert.Contains("Battle GUI/Guide/Part 1", guide[2]);
         Assert.Equal(0f, Time.timeScale);
     }
@@ -96,6 +98,15 @@ public class CombatTests
         Assert.Contains("Ghost(Clone)", output);
         Assert.True(Warof2Kings.playerModel.EnemyKillsCount >= 2);
         if (collectsGold) Assert.Contains("Battle GUI/Gold/Label label \"10\"", output);
+    }
+
+    // The Soldiers Damage Boost strengthens the King's soldiers only: the demons at the King's gate hit with their own damage (17).
+    [Fact]
+    public void TheSoldiersDamageBoostLeavesTheDemonsBlowsAlone()
+    {
+        string output = Game.Play(Game.Veteran(levels: "0,0,0,0,20"), Game.ToBattle + "wait 27.5\nshow King Gate\n");
+
+        Assert.Contains("King Gate health 391\n", output.Replace("\r", string.Empty)); // 425 less two blows of 17
     }
 }
 
@@ -158,14 +169,14 @@ public class BattleEndTests
         string prefs = Game.Veteran(won: 1, soldier: 106, levels: "0,0,61,0,0", kills: 9);
         string deploy = string.Concat(Enumerable.Repeat("wait 3\n" + string.Concat(Enumerable.Repeat("click Battle GUI/Soldier Icons/5\n", 5)), 6));
         string output = Game.Play(prefs, Game.ToMap + "click Map Scroll View/Map/2\nwait 1\n" + deploy + "wait 35\nshow Battle GUI/Dialog\n"
-            + "click Battle GUI/Dialog/Map\nwait 0.1\n");
+            + "quit\n");
 
         Assert.Contains("achievement ACHIEVEMENT_KILL_10_DEMONS_ID", output);
         Assert.Contains("achievement YOUR_ACHIEVEMENT_ID_INVADER", output);
         Assert.Contains("Battle GUI/Dialog sprite \"victory bg\"", output);
         Assert.Contains("Battle GUI/Dialog/Gold Value label \"16\"", output);
         Assert.Contains("Battle GUI/Dialog/New Soldier/Name label \"NAGA\"", output);
-        Assert.EndsWith("scene Map\nquit\n", output.Replace("\r", string.Empty));
+        // the battle's gold and unlocks are saved as the dialog shows them, before any button is pressed
         Assert.Contains("playerdata\t0,0,61,0,0,16,102,2,", File.ReadAllText(prefs));
 
         output = Game.Play(prefs, Game.ToMap + "show Map Scroll View/Map/3\nshow Map GUI/Gold Button/Gold Value\n");
@@ -228,8 +239,8 @@ public class BattleEndTests
         Assert.Contains("Battle GUI/Dialog/Play Again enabled", output);
         Assert.Equal(2, output.Split("scene Battle").Length - 1);
         Assert.Contains("Demon Gate health 1269", output);
-        // a soldier icon that the last power charge enabled throws in the click's handler; the player goes on
-        Assert.Single(output.Split('\n'), line => line.StartsWith("exception NullReferenceException: "));
+        // no power charges after the battle's end, so no soldier icon is enabled on the dialog
+        Assert.DoesNotContain("exception", output);
         Assert.EndsWith("scene Map\nquit\n", output.Replace("\r", string.Empty));
     }
 }

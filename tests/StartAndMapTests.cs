@@ -100,6 +100,7 @@ public class StartAndMapTests
             + "show Map GUI/Upgrades Dialog\nclick Map GUI/Upgrades Dialog/Close\nshow Map GUI/Gold Button/Gold Value\n");
 
         Assert.Contains("Map GUI/Upgrades Dialog/King Health/Value label \"1300\"", output);
+        Assert.Equal(0.05f * 1300f, Warof2Kings.playerModel.healingDelta, 3); // the King's heal per second follows his new health
         Assert.Contains("Map GUI/Upgrades Dialog/Gold/Value label \"5\"", output);
         Assert.Contains("Map GUI/Upgrades Dialog/King Damage disabled", output);
         Assert.Equal(Color.red, GameObject.Find("Map GUI/Gold Button").transform.parent.Find("Upgrades Dialog/King Damage/Gold/Value").GetComponent<UILabel>().color);

@@ -232,6 +232,7 @@ public class PlayerModel {
 				currentLevels[name]++ ;
 				goldCosts[name] = 25 * Mathf.Pow(2f, Mathf.Floor(currentLevels[name] / 5));
 			}
+			healingDelta = healingFactor * Get(AttributeType.KING_HEALTH);
 			
 			return true;
 		}

@@ -340,6 +340,7 @@ public class BattleController : MonoBehaviour {
 
 				Power = 0f;
 			}
+			StopAllCoroutines();
 			
 			Warof2Kings.SaveGame();
 			

@@ -49,7 +49,7 @@ public class BattleSpellIconView : MonoBehaviour {
     }
     
     public void Activate() {
-        if (!deployButton.isEnabled) {
+        if (!deployButton.isEnabled && !blocker.gameObject.activeSelf) {
             deployButton.isEnabled = true;
         }
     }

@@ -267,7 +267,7 @@ public class Soldier : MonoBehaviour, IEquatable<Soldier>
 		positionVector.y = CalculateVerticalPosition ();
         transform.position = positionVector;
 		currentHealth = health = soldierModel.GetHealth();
-		normalDamage = soldierModel.GetDamage() * Warof2Kings.playerModel.Get(PlayerModel.AttributeType.SOLDIERS_DAMAGE_BOOST_PERCENTAGE);
+		normalDamage = soldierModel.GetDamage() * (IsKingSoldier ? Warof2Kings.playerModel.Get(PlayerModel.AttributeType.SOLDIERS_DAMAGE_BOOST_PERCENTAGE) : 1f);
 		healthBarView.Deploy (health, IsKingSoldier);
         Flip(IsKingSoldier);
 
