@@ -342,9 +342,9 @@ public class BattleController : MonoBehaviour {
 			}
 			StopAllCoroutines();
 			
-			Warof2Kings.SaveGame();
-			
 			battleSceneController.ShowBattleEndedDialog(!isKingDead, goldCollectedInCurrentBattle);
+			
+			Warof2Kings.SaveGame();
 		}
 	}
 	

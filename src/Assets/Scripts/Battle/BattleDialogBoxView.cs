@@ -125,7 +125,6 @@ public class BattleDialogBoxView : MonoBehaviour {
 		
 		float oldValue = Warof2Kings.playerModel.Gold;
 		float newValue = Warof2Kings.playerModel.Gold += goldCollectedInCurrentBattle;
-		Warof2Kings.SaveGame();
 		
 		StartCoroutine(CR_CountGold(oldValue, newValue, this.newSoldierIconName, newSoldierName));
 	}
