@@ -85,7 +85,7 @@ public class Tutorial : MonoBehaviour {
 		indexLabel.fontSize = closeButtonLabel.fontSize;
 		
 		UISprite previousButton = footer.FindChild("Previous").GetComponent<UISprite>();
-		float arrowButtonHeight = (float)(verticalPartHeight - verticalMargin * 2);
+		float arrowButtonHeight = verticalPartHeight - verticalMargin * 2;
 		float arrowButtonWidth = arrowButtonHeight;
 		previousButton.rightAnchor.absolute = -(int)(arrowButtonSlotHeight / 2f - arrowButtonWidth / 2f);
 		previousButton.leftAnchor.absolute = (int)(previousButton.rightAnchor.absolute - arrowButtonWidth);

@@ -24,12 +24,10 @@ public class FreezeSpell : Spell
 
     protected override void OnTriggerEnter2DMethod(Soldier demon)
     {
-        Soldier newDemon = demon;
-
-        if (alive && IsValidDemon(newDemon))
+        if (alive && IsValidDemon(demon))
         {
-            newDemon.Freeze();
-            demonsHitCollection.Enqueue(newDemon);
+            demon.Freeze();
+            demonsHitCollection.Enqueue(demon);
         }
     }
 

@@ -95,7 +95,7 @@ public class Home:MonoBehaviour
 
 
         progress = 0;
-        loadingProgressLabel.text = loadingProgressLabel.text = progress + "%";
+        loadingProgressLabel.text = progress + "%";
         loadingProgressLabel.fontSize = (int)(loadingProgressLabel.localSize.x / 4f * 1.5f);
         BackgroundMusic.Play();
         StartLoading();

@@ -87,7 +87,7 @@ public class Warof2Kings : MonoBehaviour
             home = GameObject.Find("Home").GetComponent<Home>();
             _font = font;
             StartCoroutine(CR_SetLayers());
-            screenFactor = ((float)Screen.height / (float)Screen.width) / 0.4256f;
+            screenFactor = ((float)Screen.height / Screen.width) / 0.4256f;
             soundManager = GetComponent<SoundManager>();
             soundManager.Initialize();
         }

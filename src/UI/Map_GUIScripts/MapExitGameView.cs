@@ -18,8 +18,6 @@ public class MapExitGameView : MonoBehaviour
     {
         mapGUIManager = guiManager;
 
-        UIWidget uiWidget = GetComponent<UIWidget>();
-
         message = transform.FindChild("Message").GetComponent<UILabel>();
         yesButton = transform.FindChild("Yes").gameObject;
         noButton = transform.FindChild("No").gameObject;
@@ -69,7 +67,6 @@ public class MapExitGameView : MonoBehaviour
     private IEnumerator CR_UnFurl()
     {
         int numberOfSteps = 10;
-        int step = (int)((float)targetOffset / numberOfSteps);
         WaitForSeconds delay = new WaitForSeconds(0.35f / numberOfSteps);
 
         for (int i = 0; i < numberOfSteps; i++)
@@ -86,7 +83,6 @@ public class MapExitGameView : MonoBehaviour
         ShowMessage(false);
 
         int numberOfSteps = 10;
-        int step = (int)((float)targetOffset / numberOfSteps);
         WaitForSeconds delay = new WaitForSeconds(0.15f / numberOfSteps);
 
         for (int i = 0; i < numberOfSteps - 2; i++)

@@ -16,7 +16,7 @@ public class MapNextLocationPointer : MonoBehaviour
         float scaleFactor = Screen.height / 266f;
 
         maxBottomGap = (int)(scaleFactor * maxBottomGap);
-        oscillationStep = (int)(maxBottomGap / 2);
+        oscillationStep = maxBottomGap / 2;
         height = (int)(scaleFactor * height);
 
         pointer = GetComponent<UISprite>();

@@ -53,18 +53,18 @@ public class PrefabManager : MonoBehaviour {
 	}
 	
 	public Soldier CreateSoldierInstance(int id) {
-		return soldiers.ContainsKey(id) ? (Soldier) Instantiate(soldiers[id]) : null;
+		return soldiers.ContainsKey(id) ? Instantiate(soldiers[id]) : null;
 	}
 	
 	public Spell CreateSpellInstance(int id) {
-		return spells.ContainsKey(id) ? (Spell) Instantiate(spells[id]) : null;
+		return spells.ContainsKey(id) ? Instantiate(spells[id]) : null;
 	}
 	
 	public DieAnimation CreateDieAnimationInstance() {
-		return (DieAnimation) Instantiate(death);
+		return Instantiate(death);
 	}
 	
 	public GoldCoin CreateGoldCoinInstance() {
-		return (GoldCoin) Instantiate(goldCoin);
+		return Instantiate(goldCoin);
 	}
 }

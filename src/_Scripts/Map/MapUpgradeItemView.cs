@@ -20,7 +20,7 @@ public class MapUpgradeItemView : MonoBehaviour {
 		
 		goldRequiredLabel = transform.FindChild("Gold").transform.FindChild("Value").GetComponent<UILabel>();
 		goldRequiredLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
-		goldRequiredLabel.fontSize = Mathf.Max(goldRequiredLabel.fontSize, Mathf.RoundToInt(Mathf.Sqrt(goldRequiredLabel.localSize.y * ((float) Screen.height / 266f) * goldRequiredLabel.localSize.x * ((float) Screen.width / 625f) / 4f)));
+		goldRequiredLabel.fontSize = Mathf.Max(goldRequiredLabel.fontSize, Mathf.RoundToInt(Mathf.Sqrt(goldRequiredLabel.localSize.y * (Screen.height / 266f) * goldRequiredLabel.localSize.x * (Screen.width / 625f) / 4f)));
 		
 		Refresh();
 	}

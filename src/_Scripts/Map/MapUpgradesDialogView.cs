@@ -15,7 +15,7 @@ public class MapUpgradesDialogView : MonoBehaviour {
 		
 		UILabel[] labels = GetComponentsInChildren<UILabel>(true);
 		foreach(UILabel label in labels) {
-			label.fontSize = Mathf.Max(label.fontSize, (int) ((float) label.fontSize * (float) Screen.height / 266f));
+			label.fontSize = Mathf.Max(label.fontSize, (int) (label.fontSize * Screen.height / 266f));
 		}
 		
 		foreach(MapUpgradeItemView view in upgradeItemViewArray) {

@@ -73,13 +73,13 @@ public class BattleController : MonoBehaviour {
 	
 	public void SetKingAndGates(King king, KingGate kingGate, DemonGate demonGate) {
 		this.king = king;
-		this.soldiers.Add(king.battleSessionUniqueId, (Soldier) king);
+		this.soldiers.Add(king.battleSessionUniqueId, king);
 
 		this.kingGate = kingGate;
-		this.soldiers.Add(kingGate.battleSessionUniqueId, (Soldier) kingGate);
+		this.soldiers.Add(kingGate.battleSessionUniqueId, kingGate);
 
 		this.demonGate = demonGate;
-		this.demons.Add(demonGate.battleSessionUniqueId, (Soldier) demonGate);
+		this.demons.Add(demonGate.battleSessionUniqueId, demonGate);
 	}
 	
 	public bool Paused {

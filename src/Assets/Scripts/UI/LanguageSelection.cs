@@ -14,8 +14,7 @@ public class LanguageSelection : MonoBehaviour
 		{
 			this.mList.items.Clear();
 			int i = 0;
-			int num = Localization.knownLanguages.Length;
-			while (i < num)
+			while (i < Localization.knownLanguages.Length)
 			{
 				this.mList.items.Add(Localization.knownLanguages[i]);
 				i++;

@@ -443,10 +443,9 @@ public class Soldier : MonoBehaviour, IEquatable<Soldier>
 	private void CheckForValidTarget()
 	{
 		currentTarget = null;
-        Soldier potentialTarget = null;
         while (targetIds.Count > 0)
 		{
-			if ((currentTarget = potentialTarget = battleController.GetTargetByBattleSessionUniqueId(targetIds.Dequeue(), targetIsKingSoldier)) != null && currentTarget.isAlive){				
+			if ((currentTarget = battleController.GetTargetByBattleSessionUniqueId(targetIds.Dequeue(), targetIsKingSoldier)) != null && currentTarget.isAlive){				
                 break;
 			}
 		}

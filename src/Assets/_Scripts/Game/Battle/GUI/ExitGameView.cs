@@ -19,8 +19,6 @@ public class ExitGameView : MonoBehaviour
 	{
 		this.battleGUIManager = guiManager;
 		
-		var widget = GetComponent<UIWidget>();
-		
 		message = transform.FindChild("Message").GetComponent<UILabel>();
 		yesButton = transform.FindChild("Yes").gameObject;
 		noButton = transform.FindChild("No").gameObject;
@@ -50,7 +48,6 @@ public class ExitGameView : MonoBehaviour
 	private IEnumerator CR_UnFurl()
 	{
 		int numberOfSteps = 10;
-		var step = (int)((float)initialOffset / numberOfSteps);
 		
 		var delay = new WaitForSeconds(0.35f / numberOfSteps);
 		
@@ -68,7 +65,6 @@ public class ExitGameView : MonoBehaviour
 		ShowMessage(false);
 		
 		int numberOfSteps = 10;
-		var step = (int)((float)initialOffset / numberOfSteps);
 		
 		var delay = new WaitForSeconds(0.15f / numberOfSteps);
 		
