@@ -211,17 +211,17 @@ public class BattleController : MonoBehaviour {
 	public void InvokeSpell(SpellModel spellModel) {
 		if (battling && !Paused) {
 			switch (spellModel.GetId()) {
-			case 1:	// Fire Ball
+			case (int) Wo2KData.SpellType.FIRE_BALL:
 				(
 					Warof2Kings.CreateSpell(spellModel.GetId()).Initialize(spellModel, battleSceneController.battleCamera) as FireBallSpell
 				).InvokeSpell(king.GetFrontPosition(), battleSceneController.battleCamera.topMostPointY);
 				break;
-			case 4:	// Lion Heart
+			case (int) Wo2KData.SpellType.LION:
 				(
 					Warof2Kings.CreateSpell(spellModel.GetId()).Initialize(spellModel, battleSceneController.battleCamera) as LionTrampleSpell
 				).InvokeSpell(king.GetFrontPosition(), battleSceneController.battleCamera.screenBoundaries[0]);
 				break;
-			case 6:	// Death Trampler
+			case (int) Wo2KData.SpellType.DEATH:
 				(
 					Warof2Kings.CreateSpell(spellModel.GetId()).Initialize(spellModel, battleSceneController.battleCamera) as DeathTrampleSpell
 				).InvokeSpell(king.GetFrontPosition(), battleSceneController.battleCamera.screenBoundaries[0]);
@@ -293,7 +293,7 @@ public class BattleController : MonoBehaviour {
 				
 				foreach (Soldier s in soldiers.Values) {
 					if (!s.Equals(king) && !s.Equals(kingGate)) {
-						s.Kill(1000000);
+						s.Kill(Warof2Kings.MAX_DAMAGE_TO_KILL);
 					}
 				}
 				foreach (Soldier d in demons.Values) {
@@ -325,7 +325,7 @@ public class BattleController : MonoBehaviour {
 				
 				foreach (Soldier d in demons.Values) {
 					if(!d.Equals(demonGate)) {
-						d.Kill(1000000);
+						d.Kill(Warof2Kings.MAX_DAMAGE_TO_KILL);
 					}
 				}
 				
