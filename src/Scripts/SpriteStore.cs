@@ -33,7 +33,7 @@ public class SpriteStore : MonoBehaviour {
 			return sprites[name].ToArray();
 		}
 		
-		public Sprite[] GetActionSprites(Soldier.Action action, bool ks) {
+		public Sprite[] GetActionSprites(Soldier.Action action, bool isKingSoldier) {
 			int i = 0;
 			switch (action) {
 				case Soldier.Action.Idle: 
@@ -49,13 +49,13 @@ public class SpriteStore : MonoBehaviour {
 					i = 6; 
 					break;
 			}
-			i += (ks ? 0 : 1);
+			i += (isKingSoldier ? 0 : 1);
 			
 			return sprites[names[i]].ToArray();
 		}
 		
-		public Sprite[] GetProjectileSprites(bool fly, bool ks) {
-			return sprites[names[(fly ? 8 : 10) + (ks ? 0 : 1)]].ToArray();
+		public Sprite[] GetProjectileSprites(bool fly, bool isKingSoldier) {
+			return sprites[names[(fly ? 8 : 10) + (isKingSoldier ? 0 : 1)]].ToArray();
 		}
 	}
 	
@@ -87,12 +87,12 @@ public class SpriteStore : MonoBehaviour {
 	}
 	
 	private Sprite[] GetSprites(int id, Soldier.Action action, bool fly) {
-		bool ks = id < 200;
-		id = id - (ks ? 0 : 100);
+		bool isKingSoldier = id < 200;
+		id = id - (isKingSoldier ? 0 : 100);
 		if (action == Soldier.Action.ProjectileFly) {
-			return sprites[id].GetProjectileSprites(fly, ks);
+			return sprites[id].GetProjectileSprites(fly, isKingSoldier);
 		} else {
-			return sprites[id].GetActionSprites(action, ks);
+			return sprites[id].GetActionSprites(action, isKingSoldier);
 		}
 	}
 }

@@ -13,7 +13,7 @@ public class Tutorial : MonoBehaviour {
 		
 		// fits the background to the screen
 		UISprite background = GetComponent<UISprite>();
-		UISpriteData backgoundData = background.GetAtlasSprite();
+		UISpriteData backgroundData = background.GetAtlasSprite();
 		height = transform.parent.GetComponent<UIRoot>().activeHeight;
 		width = height * Screen.width / Screen.height;
 		background.topAnchor.absolute = (int)(height / 2f);

@@ -202,8 +202,8 @@ public class PlayerModel {
 			case AttributeType.POWER_CHARGE_RATE: return RoundTo2(current[name]) + "/s";
 			case AttributeType.SPELL_DAMAGE_BOOST_PERCENTAGE: 
 			case AttributeType.SOLDIERS_DAMAGE_BOOST_PERCENTAGE: 
-				int c = Mathf.RoundToInt((current[name] - 1f)/delta[name]);
-				return Mathf.Round((1f + 0.01f * c) * 100f) + "%";
+				int level = Mathf.RoundToInt((current[name] - 1f)/delta[name]);
+				return Mathf.Round((1f + 0.01f * level) * 100f) + "%";
 		}
 		return null;
 	}

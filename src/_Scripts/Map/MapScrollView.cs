@@ -13,8 +13,8 @@ public class MapScrollView : MonoBehaviour {
 		float desiredHeight = Mathf.Max(Screen.height, minHeight);
 		float ratio = desiredHeight / minHeight;
 		
-		UISpriteData atlas = map.transform.GetComponent<UISprite>().GetAtlasSprite();
-		float boundaryWidth = desiredHeight / atlas.height * atlas.width;
+		UISpriteData spriteData = map.transform.GetComponent<UISprite>().GetAtlasSprite();
+		float boundaryWidth = desiredHeight / spriteData.height * spriteData.width;
 		
 		map.rightAnchor.absolute = (int) boundaryWidth;
 		map.topAnchor.absolute = 0;

@@ -30,8 +30,8 @@ public class BattleGUIView : MonoBehaviour {
         this.battleController = battleController;
 
         UIRoot uiRoot = GetComponent<UIRoot>();
-        float performanceScale = (float) Screen.height / Screen.width / 0.4256f;
-        uiRoot.manualHeight = Mathf.RoundToInt(320 * performanceScale);
+        float screenFactor = (float) Screen.height / Screen.width / 0.4256f;
+        uiRoot.manualHeight = Mathf.RoundToInt(320 * screenFactor);
 
         // Find a right Camera for UI
         uiCamera = transform.FindChild("Camera").GetComponent<Camera>();

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class DieAnimation : MonoBehaviour {
-    private float battleCameraViewSizeY;
+    private float topMostPointY;
 	private WaitForSeconds riseDelay = new WaitForSeconds(0.1f);
     private Vector3 positionVector;
 
@@ -11,7 +11,7 @@ public class DieAnimation : MonoBehaviour {
 
     public void Show(Vector3 position) {
         BattleCamera battleCamera = Camera.main.GetComponent<BattleCamera>();
-        battleCameraViewSizeY = battleCamera.currentCenter.y + battleCamera.viewSize.y / 2;
+        topMostPointY = battleCamera.currentCenter.y + battleCamera.viewSize.y / 2;
 
         transform.position = positionVector = position;
 
@@ -19,7 +19,7 @@ public class DieAnimation : MonoBehaviour {
     }
 
     private IEnumerator Rise() {
-        while (transform.position.y < battleCameraViewSizeY) {
+        while (transform.position.y < topMostPointY) {
             yield return riseDelay;
             positionVector.y += 0.2f;
             transform.position = positionVector;

@@ -411,12 +411,12 @@ public class Soldier : MonoBehaviour, IEquatable<Soldier>
     public void RemoveAttacker(int attackerBattleSessionUniqueId) {
         if (attackerIds.Contains(attackerBattleSessionUniqueId))
         {
-            int val = 0;
-            for (int i = 0, numTargets = attackerIds.Count; i < numTargets; i++)
+            int attackerId = 0;
+            for (int i = 0, numAttackers = attackerIds.Count; i < numAttackers; i++)
             {
-                if ((val = attackerIds.Dequeue()) != attackerBattleSessionUniqueId)
+                if ((attackerId = attackerIds.Dequeue()) != attackerBattleSessionUniqueId)
                 {
-                    attackerIds.Enqueue(val);
+                    attackerIds.Enqueue(attackerId);
                 }
             }
         } 
@@ -596,11 +596,11 @@ public class Soldier : MonoBehaviour, IEquatable<Soldier>
 	protected void RemoveTargetId (int idToRemove) {
 		if (targetIds.Contains(idToRemove))
 		{
-			int val = 0;
+			int targetId = 0;
 			for (int i = 0, numTargets = targetIds.Count; i < numTargets; i++){
-				if ((val = targetIds.Dequeue()) != idToRemove)
+				if ((targetId = targetIds.Dequeue()) != idToRemove)
 				{
-					AddToQueue(val);
+					AddToQueue(targetId);
 				}
 			}
 		} 

@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class SoldierAnimationEventsHandler : MonoBehaviour {
 
-	private Soldier ps;
+	private Soldier parentSoldier;
 
-	public void Initialize (Soldier ps) 
+	public void Initialize (Soldier parentSoldier) 
 	{
-		this.ps = ps;
+		this.parentSoldier = parentSoldier;
 	}
 
 	public void ShootProjectile_AnimationEvent()
 	{
-		ps.AE_ShootProjectile ();
+		parentSoldier.AE_ShootProjectile ();
 	}
 	
 	public void ApplyDamage_AnimationEvent()
 	{
-		ps.AE_ApplyDamage ();
+		parentSoldier.AE_ApplyDamage ();
 	}
 
 	public Soldier GetParentSoldier() {
-		return ps;
+		return parentSoldier;
 	}
 }
