@@ -42,8 +42,8 @@ public class Wo2KData
             new SpellModel(
                 1, // id
                 "Fireball", // name
-                753f, // cost
-                17.556f, // attack power
+                753f, // damage
+                17.556f, // charge time
                 0f // time limit
             )
         );
@@ -52,8 +52,8 @@ public class Wo2KData
             new SpellModel(
                 2, // id
                 "Freeze", // name
-                0f, // cost
-                31.506f, // attack power
+                0f, // damage
+                31.506f, // charge time
                 5f // time limit
             )
         );
@@ -62,8 +62,8 @@ public class Wo2KData
             new SpellModel(
                 3, // id
                 "Flames", // name
-                65.2f, // cost
-                45.456f, // attack power
+                65.2f, // damage
+                45.456f, // charge time
                 5f // time limit
             )
         );
@@ -72,8 +72,8 @@ public class Wo2KData
             new SpellModel(
                 4, // id
                 "Lion Trample", // name
-                0.2f, // cost
-                59.406f, // attack power
+                0.2f, // damage
+                59.406f, // charge time
                 0f // time limit
             )
         );
@@ -82,8 +82,8 @@ public class Wo2KData
             new SpellModel(
                 5, // id
                 "Poison Cloud", // name
-                75.3f, // cost
-                73.356f, // attack power
+                75.3f, // damage
+                73.356f, // charge time
                 10f // time limit
             )
         );
@@ -92,8 +92,8 @@ public class Wo2KData
             new SpellModel(
                 6, // id
                 "Death Trample", // name
-                100000f, // cost
-                150f, // attack power
+                100000f, // damage
+                150f, // charge time
                 0f // time limit
             )
         );
@@ -106,8 +106,8 @@ public class Wo2KData
                 101, // id
                 "Ninja", // name
                 17f, // attack power
-                85f, // cost to use
-                5f // unlocking cost
+                85f, // health
+                5f // power cost
             )
         );
         soldiers.Add(
@@ -121,8 +121,8 @@ public class Wo2KData
                 103, // id
                 "Assassin", // name
                 42f, // attack power
-                208f, // cost to use
-                15f // unlocking cost
+                208f, // health
+                15f // power cost
             )
         );
         soldiers.Add(
@@ -136,8 +136,8 @@ public class Wo2KData
                 105, // id
                 "Genie", // name
                 59f, // attack power
-                259f, // cost to use
-                25f // unlocking cost
+                259f, // health
+                25f // power cost
             )
         );
         soldiers.Add(
@@ -151,8 +151,8 @@ public class Wo2KData
                 107, // id
                 "Master", // name
                 83f, // attack power
-                376f, // cost to use
-                35f // unlocking cost
+                376f, // health
+                35f // power cost
             )
         );
         soldiers.Add(
@@ -166,8 +166,8 @@ public class Wo2KData
                 109, // id
                 "Vanara", // name
                 107f, // attack power
-                468f, // cost to use
-                45f // unlocking cost
+                468f, // health
+                45f // power cost
             )
         );
         soldiers.Add(
@@ -181,8 +181,8 @@ public class Wo2KData
                 111, // id
                 "Witch", // name
                 126f, // attack power
-                525f, // cost to use
-                55f // unlocking cost
+                525f, // health
+                55f // power cost
             )
         );
         soldiers.Add(
@@ -196,8 +196,8 @@ public class Wo2KData
                 113, // id
                 "Vizier", // name
                 143f, // attack power
-                576f, // cost to use
-                65f // unlocking cost
+                576f, // health
+                65f // power cost
             )
         );
         soldiers.Add(
@@ -211,8 +211,8 @@ public class Wo2KData
                 115, // id
                 "Prince", // name
                 168f, // attack power
-                651f, // cost to use
-                75f // unlocking cost
+                651f, // health
+                75f // power cost
             )
         );
         soldiers.Add(
@@ -226,8 +226,8 @@ public class Wo2KData
                 117, // id
                 "Musketeer", // name
                 176f, // attack power
-                785f, // cost to use
-                85f // unlocking cost
+                785f, // health
+                85f // power cost
             )
         );
         soldiers.Add(
@@ -241,8 +241,8 @@ public class Wo2KData
                 119, // id
                 "Lord", // name
                 205f, // attack power
-                950f, // cost to use
-                95f // unlocking cost
+                950f, // health
+                95f // power cost
             )
         );
         soldiers.Add(
@@ -256,8 +256,8 @@ public class Wo2KData
                 121, // id
                 "Shogun", // name
                 232f, // attack power
-                1057f, // cost to use
-                105f // unlocking cost
+                1057f, // health
+                105f // power cost
             )
         );
         soldiers.Add(
@@ -271,8 +271,8 @@ public class Wo2KData
                 123, // id
                 "Samrat", // name
                 266f, // attack power
-                1199f, // cost to use
-                115f // unlocking cost
+                1199f, // health
+                115f // power cost
             )
         );
         soldiers.Add(
@@ -286,8 +286,8 @@ public class Wo2KData
                 125, // id
                 "Troll", // name
                 292f, // attack power
-                1335f, // cost to use
-                125f // unlocking cost
+                1335f, // health
+                125f // power cost
             )
         );
         soldiers.Add(
@@ -301,8 +301,8 @@ public class Wo2KData
                 127, // id
                 "Shaman", // name
                 311f, // attack power
-                1392f, // cost to use
-                135f // unlocking cost
+                1392f, // health
+                135f // power cost
             )
         );
         soldiers.Add(
@@ -316,8 +316,8 @@ public class Wo2KData
                 129, // id
                 "Demon Lord", // name
                 322f, // attack power
-                1425f, // cost to use
-                145f // unlocking cost
+                1425f, // health
+                145f // power cost
             )
         );
 
@@ -331,8 +331,8 @@ public class Wo2KData
                 201, // id
                 "Ninja", // name
                 34f, // attack power
-                104f, // cost to use
-                0f // unlocking cost
+                104f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -346,8 +346,8 @@ public class Wo2KData
                 203, // id
                 "Assassin", // name
                 71.6f, // attack power
-                229f, // cost to use
-                0f // unlocking cost
+                229f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -361,8 +361,8 @@ public class Wo2KData
                 205, // id
                 "Genie", // name
                 103f, // attack power
-                326f, // cost to use
-                0f // unlocking cost
+                326f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -376,8 +376,8 @@ public class Wo2KData
                 207, // id
                 "Master", // name
                 126.4f, // attack power
-                559f, // cost to use
-                0f // unlocking cost
+                559f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -391,8 +391,8 @@ public class Wo2KData
                 209, // id
                 "Vanara", // name
                 163.2f, // attack power
-                698f, // cost to use
-                0f // unlocking cost
+                698f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -406,8 +406,8 @@ public class Wo2KData
                 211, // id
                 "Witch", // name
                 193f, // attack power
-                797f, // cost to use
-                0f // unlocking cost
+                797f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -421,8 +421,8 @@ public class Wo2KData
                 213, // id
                 "Vizier", // name
                 203.2f, // attack power
-                919f, // cost to use
-                0f // unlocking cost
+                919f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -436,8 +436,8 @@ public class Wo2KData
                 215, // id
                 "Prince", // name
                 248f, // attack power
-                1044f, // cost to use
-                0f // unlocking cost
+                1044f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -451,8 +451,8 @@ public class Wo2KData
                 217, // id
                 "Musketeer", // name
                 274.8f, // attack power
-                1084f, // cost to use
-                0f // unlocking cost
+                1084f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -466,8 +466,8 @@ public class Wo2KData
                 219, // id
                 "Lord", // name
                 338f, // attack power
-                1357f, // cost to use
-                0f // unlocking cost
+                1357f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -481,8 +481,8 @@ public class Wo2KData
                 221, // id
                 "Shogun", // name
                 404.6f, // attack power
-                1492f, // cost to use
-                0f // unlocking cost
+                1492f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -496,8 +496,8 @@ public class Wo2KData
                 223, // id
                 "Samrat", // name
                 433f, // attack power
-                1823f, // cost to use
-                0f // unlocking cost
+                1823f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -511,8 +511,8 @@ public class Wo2KData
                 225, // id
                 "Troll", // name
                 460.2f, // attack power
-                1953f, // cost to use
-                0f // unlocking cost
+                1953f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -526,8 +526,8 @@ public class Wo2KData
                 227, // id
                 "Shaman", // name
                 471.6f, // attack power
-                2048f, // cost to use
-                0f // unlocking cost
+                2048f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -541,8 +541,8 @@ public class Wo2KData
                 229, // id
                 "Demon Lord", // name
                 478.2f, // attack power
-                2103f, // cost to use
-                0f // unlocking cost
+                2103f, // health
+                0f // power cost
             )
         );
         demons.Add(
@@ -552,8 +552,8 @@ public class Wo2KData
                 230, // id
                 "Demon King", // name
                 2122f, // attack power
-                159200f, // cost to use
-                0f // unlocking cost
+                159200f, // health
+                0f // power cost
             )
         );
 
@@ -568,9 +568,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[201]}, // level of enemy
                 1269f, // hp
-                1.175f, // gold reward
-                100f, // ruby reward
-                false // unlock new battle
+                1.175f, // demon delay
+                100f, // gold reward
+                false // is melee
             )
         );
 
@@ -583,9 +583,9 @@ public class Wo2KData
                 soldiers[102], // unlocked soldier
                 new SoldierModel[] {demons[202]}, // level of enemy
                 1901f, // hp
-                1.445f, // gold reward
-                100f, // ruby reward
-                false // unlock new battle
+                1.445f, // demon delay
+                100f, // gold reward
+                false // is melee
             )
         );
 
@@ -598,9 +598,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[202]}, // level of enemy
                 2544f, // hp
-                1.078f, // gold reward
-                100f, // ruby reward
-                false // unlock new battle
+                1.078f, // demon delay
+                100f, // gold reward
+                false // is melee
             )
         );
 
@@ -613,9 +613,9 @@ public class Wo2KData
                 soldiers[103], // unlocked soldier
                 new SoldierModel[] {demons[203]}, // level of enemy
                 3165f, // hp
-                1.014f, // gold reward
-                100f, // ruby reward
-                true // unlock new battle
+                1.014f, // demon delay
+                100f, // gold reward
+                true // is melee
             )
         );
 
@@ -628,9 +628,9 @@ public class Wo2KData
                 soldiers[104], // unlocked soldier
                 new SoldierModel[] {demons[204]}, // level of enemy
                 3784f, // hp
-                1.053f, // gold reward
-                100f, // ruby reward
-                true // unlock new battle
+                1.053f, // demon delay
+                100f, // gold reward
+                true // is melee
             )
         );
 
@@ -643,9 +643,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[204]}, // level of enemy
                 4399f, // hp
-                .901f, // gold reward
-                200f, // ruby reward
-                true // unlock new battle
+                .901f, // demon delay
+                200f, // gold reward
+                true // is melee
             )
         );
 
@@ -658,9 +658,9 @@ public class Wo2KData
                 soldiers[105], // unlocked soldier
                 new SoldierModel[] {demons[205]}, // level of enemy
                 4993f, // hp
-                .898f, // gold reward
-                200f, // ruby reward
-                false // unlock new battle
+                .898f, // demon delay
+                200f, // gold reward
+                false // is melee
             )
         );
 
@@ -673,9 +673,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[205], demons[203]}, // level of enemy
                 5611f, // hp
-                .678f, // gold reward
-                200f, // ruby reward
-                false // unlock new battle
+                .678f, // demon delay
+                200f, // gold reward
+                false // is melee
             )
         );
 
@@ -688,9 +688,9 @@ public class Wo2KData
                 soldiers[106], // unlocked soldier
                 new SoldierModel[] {demons[206]}, // level of enemy
                 6200f, // hp
-                .93f, // gold reward
-                200f, // ruby reward
-                true // unlock new battle
+                .93f, // demon delay
+                200f, // gold reward
+                true // is melee
             )
         );
 
@@ -703,9 +703,9 @@ public class Wo2KData
                 soldiers[107], // unlocked soldier
                 new SoldierModel[] {demons[207]}, // level of enemy
                 6746f, // hp
-                1.117f, // gold reward
-                200f, // ruby reward
-                true // unlock new battle
+                1.117f, // demon delay
+                200f, // gold reward
+                true // is melee
             )
         );
 
@@ -718,9 +718,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[207], demons[201]}, // level of enemy
                 7494f, // hp
-                0.594f, // gold reward
-                400f, // ruby reward
-                false // unlock new battle
+                0.594f, // demon delay
+                400f, // gold reward
+                false // is melee
             )
         );
 
@@ -733,9 +733,9 @@ public class Wo2KData
                 soldiers[108], // unlocked soldier
                 new SoldierModel[] {demons[208]}, // level of enemy
                 8203, // hp
-                .997f, // gold reward
-                400f, // ruby reward
-                true // unlock new battle
+                .997f, // demon delay
+                400f, // gold reward
+                true // is melee
             )
         );
 
@@ -748,9 +748,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[208], demons[207], demons[201]}, // level of enemy
                 8914f, // hp
-                .633f, // gold reward
-                400f, // ruby reward
-                true // unlock new battle
+                .633f, // demon delay
+                400f, // gold reward
+                true // is melee
             )
         );
 
@@ -763,9 +763,9 @@ public class Wo2KData
                 soldiers[109], // unlocked soldier
                 new SoldierModel[] {demons[209]}, // level of enemy
                 9646, // hp
-                .957f, // gold reward
-                400f, // ruby reward
-                true // unlock new battle
+                .957f, // demon delay
+                400f, // gold reward
+                true // is melee
             )
         );
 
@@ -778,9 +778,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[209], demons[206], demons[202]}, // level of enemy
                 10350f, // hp
-                .557f, // gold reward
-                400f, // ruby reward
-                true // unlock new battle
+                .557f, // demon delay
+                400f, // gold reward
+                true // is melee
             )
         );
 
@@ -793,9 +793,9 @@ public class Wo2KData
                 soldiers[110], // unlocked soldier
                 new SoldierModel[] {demons[210]}, // level of enemy
                 10978f, // hp
-                .892f, // gold reward
-                900f, // ruby reward
-                true // unlock new battle
+                .892f, // demon delay
+                900f, // gold reward
+                true // is melee
             )
         );
 
@@ -808,9 +808,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[210], demons[205], demons[203]}, // level of enemy
                 11622f, // hp
-                .484f, // gold reward
-                900f, // ruby reward
-                false // unlock new battle
+                .484f, // demon delay
+                900f, // gold reward
+                false // is melee
             )
         );
 
@@ -823,9 +823,9 @@ public class Wo2KData
                 soldiers[111], // unlocked soldier
                 new SoldierModel[] {demons[211]}, // level of enemy
                 12280f, // hp
-                .832f, // gold reward
-                900f, // ruby reward
-                false // unlock new battle
+                .832f, // demon delay
+                900f, // gold reward
+                false // is melee
             )
         );
 
@@ -838,9 +838,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[211], demons[204]}, // level of enemy
                 12847f, // hp
-                .533f, // gold reward
-                900f, // ruby reward
-                false // unlock new battle
+                .533f, // demon delay
+                900f, // gold reward
+                false // is melee
             )
         );
 
@@ -853,9 +853,9 @@ public class Wo2KData
                 soldiers[112], // unlocked soldier
                 new SoldierModel[] {demons[212]}, // level of enemy
                 13488f, // hp
-                .781f, // gold reward
-                900f, // ruby reward
-                true // unlock new battle
+                .781f, // demon delay
+                900f, // gold reward
+                true // is melee
             )
         );
 
@@ -868,9 +868,9 @@ public class Wo2KData
                 soldiers[113], // unlocked soldier
                 new SoldierModel[] {demons[213]}, // level of enemy
                 14240f, // hp
-                .805f, // gold reward
-                1900f, // ruby reward
-                false // unlock new battle
+                .805f, // demon delay
+                1900f, // gold reward
+                false // is melee
             )
         );
 
@@ -883,9 +883,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[213], demons[210], demons[205], demons[203]}, // level of enemy
                 14941f, // hp
-                .46f, // gold reward
-                1900f, // ruby reward
-                false // unlock new battle
+                .46f, // demon delay
+                1900f, // gold reward
+                false // is melee
             )
         );
 
@@ -898,9 +898,9 @@ public class Wo2KData
                 soldiers[114], // unlocked soldier
                 new SoldierModel[] {demons[214]}, // level of enemy
                 15666f, // hp
-                .766f, // gold reward
-                1900f, // ruby reward
-                true // unlock new battle
+                .766f, // demon delay
+                1900f, // gold reward
+                true // is melee
             )
         );
 
@@ -913,9 +913,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[214], demons[208], demons[207], demons[201]}, // level of enemy
                 16380f, // hp
-                .418f, // gold reward
-                1900f, // ruby reward
-                true // unlock new battle
+                .418f, // demon delay
+                1900f, // gold reward
+                true // is melee
             )
         );
 
@@ -928,9 +928,9 @@ public class Wo2KData
                 soldiers[115], // unlocked soldier
                 new SoldierModel[] {demons[215]}, // level of enemy
                 17147f, // hp
-                .737f, // gold reward
-                1900f, // ruby reward
-                false // unlock new battle
+                .737f, // demon delay
+                1900f, // gold reward
+                false // is melee
             )
         );
 
@@ -943,9 +943,9 @@ public class Wo2KData
                 soldiers[116], // unlocked soldier
                 new SoldierModel[] {demons[216]}, // level of enemy
                 17820f, // hp
-                .723f, // gold reward
-                3900f, // ruby reward
-                true // unlock new battle
+                .723f, // demon delay
+                3900f, // gold reward
+                true // is melee
             )
         );
 
@@ -958,9 +958,9 @@ public class Wo2KData
                 soldiers[117], // unlocked soldier
                 new SoldierModel[] {demons[217]}, // level of enemy
                 18449f, // hp
-                .698f, // gold reward
-                3900f, // ruby reward
-                false // unlock new battle
+                .698f, // demon delay
+                3900f, // gold reward
+                false // is melee
             )
         );
 
@@ -973,9 +973,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[217], demons[212], demons[211], demons[204]}, // level of enemy
                 19051f, // hp
-                .463f, // gold reward
-                3900f, // ruby reward
-                false // unlock new battle
+                .463f, // demon delay
+                3900f, // gold reward
+                false // is melee
             )
         );
 
@@ -988,9 +988,9 @@ public class Wo2KData
                 soldiers[118], // unlocked soldier
                 new SoldierModel[] {demons[218]}, // level of enemy
                 19673f, // hp
-                .673f, // gold reward
-                3900f, // ruby reward
-                false // unlock new battle
+                .673f, // demon delay
+                3900f, // gold reward
+                false // is melee
             )
         );
 
@@ -1003,9 +1003,9 @@ public class Wo2KData
                 soldiers[119], // unlocked soldier
                 new SoldierModel[] {demons[219]}, // level of enemy
                 20166f, // hp
-                .771f, // gold reward
-                3900f, // ruby reward
-                true // unlock new battle
+                .771f, // demon delay
+                3900f, // gold reward
+                true // is melee
             )
         );
 
@@ -1018,9 +1018,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[219], demons[218], demons[217], demons[212]}, // level of enemy
                 20762f, // hp
-                .6f, // gold reward
-                6400f, // ruby reward
-                true // unlock new battle
+                .6f, // demon delay
+                6400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1033,9 +1033,9 @@ public class Wo2KData
                 soldiers[120], // unlocked soldier
                 new SoldierModel[] {demons[220]}, // level of enemy
                 21460f, // hp
-                .749f, // gold reward
-                6400f, // ruby reward
-                true // unlock new battle
+                .749f, // demon delay
+                6400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1048,9 +1048,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[220], demons[216], demons[213], demons[210]}, // level of enemy
                 22076f, // hp
-                .523f, // gold reward
-                6400f, // ruby reward
-                true // unlock new battle
+                .523f, // demon delay
+                6400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1063,9 +1063,9 @@ public class Wo2KData
                 soldiers[121], // unlocked soldier
                 new SoldierModel[] {demons[221]}, // level of enemy
                 22584f, // hp
-                .717f, // gold reward
-                6400f, // ruby reward
-                true // unlock new battle
+                .717f, // demon delay
+                6400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1078,9 +1078,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[221], demons[214], demons[208], demons[207]}, // level of enemy
                 23330f, // hp
-                .422f, // gold reward
-                6400f, // ruby reward
-                true // unlock new battle
+                .422f, // demon delay
+                6400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1093,9 +1093,9 @@ public class Wo2KData
                 soldiers[122], // unlocked soldier
                 new SoldierModel[] {demons[222]}, // level of enemy
                 23837f, // hp
-                1.167f, // gold reward
-                16400f, // ruby reward
-                false // unlock new battle
+                1.167f, // demon delay
+                16400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1108,9 +1108,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[222], demons[215], demons[209], demons[206]}, // level of enemy
                 24480f, // hp
-                .421f, // gold reward
-                16400f, // ruby reward
-                false // unlock new battle
+                .421f, // demon delay
+                16400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1123,9 +1123,9 @@ public class Wo2KData
                 soldiers[123], // unlocked soldier
                 new SoldierModel[] {demons[223]}, // level of enemy
                 25101f, // hp
-                .759f, // gold reward
-                16400f, // ruby reward
-                false // unlock new battle
+                .759f, // demon delay
+                16400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1138,9 +1138,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[223], demons[222], demons[215], demons[209]}, // level of enemy
                 25518f, // hp
-                .535f, // gold reward
-                16400f, // ruby reward
-                false // unlock new battle
+                .535f, // demon delay
+                16400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1153,9 +1153,9 @@ public class Wo2KData
                 soldiers[124], // unlocked soldier
                 new SoldierModel[] {demons[224]}, // level of enemy
                 26206f, // hp
-                .729f, // gold reward
-                16400f, // ruby reward
-                false // unlock new battle
+                .729f, // demon delay
+                16400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1168,9 +1168,9 @@ public class Wo2KData
                 soldiers[125], // unlocked soldier
                 new SoldierModel[] {demons[225]}, // level of enemy
                 26994f, // hp
-                .736f, // gold reward
-                31400f, // ruby reward
-                true // unlock new battle
+                .736f, // demon delay
+                31400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1183,9 +1183,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[225], demons[224]}, // level of enemy
                 27668f, // hp
-                .696f, // gold reward
-                31400f, // ruby reward
-                false // unlock new battle
+                .696f, // demon delay
+                31400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1198,9 +1198,9 @@ public class Wo2KData
                 soldiers[126], // unlocked soldier
                 new SoldierModel[] {demons[226]}, // level of enemy
                 28315f, // hp
-                .699f, // gold reward
-                31400f, // ruby reward
-                true // unlock new battle
+                .699f, // demon delay
+                31400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1213,9 +1213,9 @@ public class Wo2KData
                 soldiers[127], // unlocked soldier
                 new SoldierModel[] {demons[227]}, // level of enemy
                 28775f, // hp
-                .7f, // gold reward
-                31400f, // ruby reward
-                false // unlock new battle
+                .7f, // demon delay
+                31400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1228,9 +1228,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[227], demons[226], demons[225], demons[224]}, // level of enemy
                 29249f, // hp
-                .65f, // gold reward
-                51400f, // ruby reward
-                false // unlock new battle
+                .65f, // demon delay
+                51400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1243,9 +1243,9 @@ public class Wo2KData
                 soldiers[128], // unlocked soldier
                 new SoldierModel[] {demons[228]}, // level of enemy
                 29883f, // hp
-                .67f, // gold reward
-                51400f, // ruby reward
-                false // unlock new battle
+                .67f, // demon delay
+                51400f, // gold reward
+                false // is melee
             )
         );
 
@@ -1258,9 +1258,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[228], demons[227], demons[226], demons[225]}, // level of enemy
                 30203f, // hp
-                .63f, // gold reward
-                51400f, // ruby reward
-                true // unlock new battle
+                .63f, // demon delay
+                51400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1273,9 +1273,9 @@ public class Wo2KData
                 soldiers[129], // unlocked soldier
                 new SoldierModel[] {demons[229]}, // level of enemy
                 30653f, // hp
-                .639f, // gold reward
-                51400f, // ruby reward
-                true // unlock new battle
+                .639f, // demon delay
+                51400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1288,9 +1288,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[229], demons[228], demons[227], demons[226]}, // level of enemy
                 31426f, // hp
-                .607f, // gold reward
-                51400f, // ruby reward
-                true // unlock new battle
+                .607f, // demon delay
+                51400f, // gold reward
+                true // is melee
             )
         );
 
@@ -1303,9 +1303,9 @@ public class Wo2KData
                 null, // won't unlock
                 new SoldierModel[] {demons[229], demons[228], demons[227], demons[226]}, // level of enemy
                 31841f, // hp
-                .591f, // gold reward
-                51400f, // ruby reward
-                true // unlock new battle
+                .591f, // demon delay
+                51400f, // gold reward
+                true // is melee
             )
         );
     }
