@@ -75,7 +75,7 @@ public class SpriteStore : MonoBehaviour {
 	}
 	
 	public Sprite[] GetSprites(int id, String name) {
-		return sprites[id = id - (id < 200 ? 0 : 100)].GetSprites(name);
+		return sprites[id - (id < 200 ? 0 : 100)].GetSprites(name);
 	}
 	
 	public Sprite[] GetSprites(int id, Soldier.Action action) {
