@@ -11,7 +11,6 @@ public class MapExitGameView : MonoBehaviour
     private GameObject yesButton;
     private GameObject noButton;
 
-    private int targetOffset;
     private int initialOffset;
 
     public void Initialize(bool isMapLevel, UIRoot uiRoot, MapGUIManager guiManager)

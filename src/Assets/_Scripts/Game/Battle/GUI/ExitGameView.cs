@@ -11,9 +11,6 @@ public class ExitGameView : MonoBehaviour
 
 	private GameObject yesButton;
 	private GameObject noButton;
-	
-
-	private int initialOffset;
 
 	public void Initialize(bool isMapLevel, UIRoot uiRoot, BattleGUIView guiManager)
 	{
