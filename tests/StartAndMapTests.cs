@@ -42,16 +42,16 @@ public class StartAndMapTests
     }
 
     [Fact]
-    public void AfterAnUpdateWarningTheNextStartStillLoadsTheMap()
+    public void AfterAnUpdateWarningTheNextStartWarnsAgainAndLoadsTheMapOnClose()
     {
         string prefs = Game.Prefs();
         File.WriteAllText(prefs, "serverversion\t8\n");
 
-        string output = Game.Play(prefs, "wait 1\nshow Home/Update Warning\nwait 20\n", "8");
+        string output = Game.Play(prefs, "wait 20\nshow Home/Update Warning\nclick Home/Update Warning/Close\nwait 4\n", "8");
 
-        Assert.Contains("Home/Update Warning/Close enabled", output);
-        Assert.Contains("scene Map", output);
-        Assert.Contains("serverversion\t-1", File.ReadAllText(prefs));
+        int warning = output.IndexOf("Home/Update Warning/Close enabled");
+        Assert.True(warning > 0 && output.IndexOf("scene Map") > warning, output);
+        Assert.Contains("serverversion\t8", File.ReadAllText(prefs));
     }
 
     [Fact]

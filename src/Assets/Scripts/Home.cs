@@ -125,7 +125,7 @@ public class Home:MonoBehaviour
 
     public void EndGoogleLogin(string token)
     {
-        updateWarning.Show(true);
+        updateWarning.Show(warningDialogOn = true);
     }
 
     private void UpdateProgressDuringBackendProcess()
