@@ -43,7 +43,6 @@ public class Tutorial : MonoBehaviour {
 	}
 	
 	public void Show() {
-		SoundManager.PlayTutorialBrowse();
 		gameObject.SetActive(true);
 		CurrentPart = 1;
 	}

@@ -296,6 +296,7 @@ public class King : Soldier
         if(demonKing != null && IsInKingsRange(demonKing))
         {
             currentTarget = demonKing;
+            Attack();
             return true;
         }
 

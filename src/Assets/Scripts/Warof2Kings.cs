@@ -103,6 +103,7 @@ public class Warof2Kings : MonoBehaviour
         soldierProjectileLayer = LayerMask.NameToLayer("Soldier Projectile");
         demonProjectileLayer = LayerMask.NameToLayer("Demon Projectile");
         _soldiersAndKingLayer = soldiersAndKingLayer;
+        _demonsLayer = demonsLayer;
         home.UpdateLoadProgress(2);
         StartCoroutine(CR_SetBackgroundSprites());
     }

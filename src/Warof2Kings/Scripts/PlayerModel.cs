@@ -106,7 +106,7 @@ public class PlayerModel {
 			return isTutorialShown;
 		}
 		set {
-			isTutorialShown = true;
+			isTutorialShown = value;
 		}
 	}
 	
