@@ -125,7 +125,7 @@ public class Home:MonoBehaviour
 
     public void EndGoogleLogin(string token)
     {
-        updateWarning.Show(warningDialogOn = true);
+        ShowUpdateWarning();
     }
 
     private void UpdateProgressDuringBackendProcess()
